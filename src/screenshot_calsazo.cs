@@ -167,8 +167,7 @@ public class screenshot_calsazo : MonoBehaviour {
          intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
          intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), text);
          intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), mainSubject);
-         // The type is set to image/jpeg although the file written is PNG.
-         intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+         intentObject.Call<AndroidJavaObject>("setType", "image/png");
          
          AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
          AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
