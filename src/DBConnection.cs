@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class DBConnection {
 
@@ -213,6 +214,7 @@ public class DBConnection {
 	public IEnumerator SelectAll () {
 
 		queryResult = string.Empty;
+		conectionError = false;
 
 		string post_url = selectURL + "host=" + WWW.EscapeURL (host) + "&database=" + WWW.EscapeURL (database) + "&user=" + WWW.EscapeURL (user) + "&password=" + WWW.EscapeURL (password) + "&table=" + WWW.EscapeURL (table) + "&col=" + WWW.EscapeURL (null) + "&colVal=" + WWW.EscapeURL (null) + "&col2=" + WWW.EscapeURL (null) + "&colVal2=" + WWW.EscapeURL (null) + "&fun=" + WWW.EscapeURL ("ALL") + "&hash=" + WWW.EscapeURL (hash);
 		
@@ -233,6 +235,7 @@ public class DBConnection {
 		if (hs_get.error != null) {
 			Debug.Log ("No se pudo descargar " + MaskPassword (post_url));
 			Debug.Log ("Error" + hs_get.error);
+			conectionError = true;
 		} else {
 			Debug.Log ("exito" + hs_get.text);
 			queryResult = hs_get.text;
@@ -243,6 +246,7 @@ public class DBConnection {
 	public IEnumerator SelectRow (string col, object colVal) {
 
 		queryResult = string.Empty;
+		conectionError = false;
 
 		string post_url = selectURL + "host=" + WWW.EscapeURL (host) + "&database=" + WWW.EscapeURL (database) + "&user=" + WWW.EscapeURL (user) + "&password=" + WWW.EscapeURL (password) + "&table=" + WWW.EscapeURL (table) + "&col=" + WWW.EscapeURL (col) + "&colVal=" + WWW.EscapeURL (colVal.ToString ()) + "&col2=" + WWW.EscapeURL ("NULL") + "&colVal2=" + WWW.EscapeURL ("NULL") + "&fun=" + WWW.EscapeURL ("ROW") + "&hash=" + WWW.EscapeURL (hash);
 		
@@ -263,6 +267,7 @@ public class DBConnection {
 		if (hs_get.error != null) {
 			Debug.Log ("No se pudo descargar " + MaskPassword (post_url));
 			Debug.Log ("Error" + hs_get.error);
+			conectionError = true;
 		} else {
 			queryResult = hs_get.text;
 			Debug.Log("query result; " + queryResult);
@@ -272,6 +277,7 @@ public class DBConnection {
 	public IEnumerator SelectRow (string col, object colVal, string col2, object colVal2) {
 
 		queryResult = string.Empty;
+		conectionError = false;
 
 		Debug.Log ("Database with users");
 		string post_url = selectoURL + "host=" + WWW.EscapeURL (host) + "&database=" + WWW.EscapeURL (database) + "&user=" + WWW.EscapeURL (user) + "&password=" + WWW.EscapeURL (password) + "&table=" + WWW.EscapeURL (table) + "&col=" + WWW.EscapeURL (col) + "&colVal=" + WWW.EscapeURL (colVal.ToString ()) + "&col2=" + WWW.EscapeURL (col2) + "&colVal2=" + WWW.EscapeURL (colVal2.ToString ()) + "&fun=" + WWW.EscapeURL ("ROW2") + "&hash=" + WWW.EscapeURL (hash);
@@ -294,6 +300,7 @@ public class DBConnection {
 		if (hs_get.error != null) {
 			Debug.Log ("No se pudo descargar " + MaskPassword (post_url));
 			Debug.Log ("Error" + hs_get.error);
+			conectionError = true;
 		} else {
 			queryResult = hs_get.text;
 		}
@@ -352,10 +359,11 @@ public class DBConnection {
 
 		WWWForm form = new WWWForm ();
 
-		Debug.Log ("[URL GETADDRESS] = " + getAddressURL + "?&latitude=" + lat + "&longitude=" + lon);
-		WWW w = new WWW (getAddressURL + "?&latitude=" + lat + "&longitude=" + lon);
+		Debug.Log ("[URL GETADDRESS] = " + getAddressURL + "?&latitude=" + lat.ToString (CultureInfo.InvariantCulture) + "&longitude=" + lon.ToString (CultureInfo.InvariantCulture));
+		WWW w = new WWW (getAddressURL + "?&latitude=" + lat.ToString (CultureInfo.InvariantCulture) + "&longitude=" + lon.ToString (CultureInfo.InvariantCulture));
 		yield return w;
 
+		conectionError = w.error != null;
 		queryResult = w.text;
 		Debug.Log (queryResult);
 	}

@@ -12,6 +12,7 @@ public class NoticiasManager : MonoBehaviour {
 	bool bIsLoading;
 	public int notIndex;
 	public PopulateNoticiasContainer pop;
+	Coroutine descarga;
 
 	void Start () {
 		db = new DBConnection ("http://www.newsbackend.example/giant");
@@ -22,7 +23,7 @@ public class NoticiasManager : MonoBehaviour {
 
 		xml = new XMLCreator ("im", 0);
 		
-		StartCoroutine (DescargarNoticias ());
+		descarga = StartCoroutine (DescargarNoticias ());
 		bNoticeLoaded = false;
 		bIsLoading = false;
 	}
@@ -50,6 +51,8 @@ public class NoticiasManager : MonoBehaviour {
 	IEnumerator cargarSiguienteGrupo () {
 		notIndex++;
 		bIsLoading = true;
+		// A load asked for before the rows are read waits for them.
+		yield return descarga;
 		if (db.conectionError == false && db.queryResult != string.Empty && db.queryResult != null) {
 			
 			if (bNoticeLoaded == false) {

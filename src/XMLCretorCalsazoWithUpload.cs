@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
+using System.Security;
 
 using System;
 using Random = System.Random;
@@ -63,6 +64,7 @@ public class XMLCreator {
 					datos+= reader.Value+"|";
 				}
 			}
+			reader.Close();
 			Debug.Log("Datos= "+ datos);
 			return datos;
 		}
@@ -86,10 +88,13 @@ public class XMLCreator {
 				// getDato is never reset, so an empty element named val yields the text of
 				// whatever element follows it.
 				if(reader.NodeType==XmlNodeType.Text && getDato){
-					return reader.Value;
+					string dato=reader.Value;
+					reader.Close();
+					return dato;
 				}
 				
 			}
+			reader.Close();
 			return null;
 		}
 		
@@ -120,7 +125,7 @@ public class XMLCreator {
 			// Loops over fields, so go must hold at least fields.Length entries or it throws.
 			for(int i=0 ;i<fields.Length;i++){
 				if(go[i]!=string.Empty && go[i]!=null){
-					writer.WriteLine("<"+fields[i].ToString()+">"+go[i].ToString()+"</"+fields[i].ToString()+">");
+					writer.WriteLine("<"+fields[i].ToString()+">"+SecurityElement.Escape(go[i].ToString())+"</"+fields[i].ToString()+">");
 				}
 				else{
 					// Null or empty values are written as the literal text "no", so readers cannot
@@ -368,6 +373,7 @@ public class XMLCreator {
 			Debug.Log("UPLAD VIDEOOOOOOOOOOOOOOOOOOO file:///"+vidPath+".mp4");
 			if(getVid.error!=null && getVid.error!=string.Empty){
 				Debug.Log("UPLAD ERRORRR "+getVid.error);
+				yield break;
 			}
 			postForm.AddBinaryData("uploadFile",getVid.bytes,
 			                       name+".mp4","video/mp4");
@@ -384,7 +390,7 @@ public class XMLCreator {
 			
 		}
 		/// <summary>
-		/// Unlike UploadVidCo, a failed local read here stops before anything is posted.
+		/// As in UploadVidCo, a failed local read here stops before anything is posted.
 		/// </summary>
 		public IEnumerator UploadVidIos(string vidPath, string uploadURL,string name) {
 			connectionError=false;

@@ -139,6 +139,8 @@ public class screenshot_calsazo : MonoBehaviour {
 		Debug.Log("[ClearScreeshot]...................................................");
 		isUI =true;
 		isShot = false;
+		if(texCaptureScreen!=null)
+			Destroy(texCaptureScreen);
 		texCaptureScreen = null;
 		// Deletes the shared file from the external folder so a stale image is not left behind.
 		string pathToFind = Path.Combine(PathLocation.getExternalDirectory(),screenshotFilename);

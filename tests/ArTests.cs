@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Vuforia;
 using Xunit;
@@ -75,8 +76,10 @@ public class ArTests {
 		Assert.Contains ("setAction(android.content.Intent.ACTION_SEND)", intent);
 		Assert.Contains ("EXTRA_STREAM, android.net.Uri parse(file://" + shared + ")", intent);
 		Assert.Contains ("setType(image/png)", intent);
+		Texture2D capture = (Texture2D)typeof (screenshot_calsazo).GetField ("texCaptureScreen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (Play.Get<screenshot_calsazo> ("Screenshot"));
 		Tap (0);
 		Assert.False (File.Exists (shared));
+		Assert.False ((bool)capture);
 		Tap (1);
 		Assert.NotNull (GameObject.Find ("UIManager"));
 	}

@@ -12,10 +12,13 @@ public class LocalFilesTests {
 	public void XmlRecordsAreWrittenReadListedAndDeleted () {
 		XMLCreator xml = Play.Xml ();
 		xml.createXML ("uno", new object[] { "a", 1 });
-		xml.createXML ("mi dato", new object[] { "Juan", string.Empty }, new object[] { "nombre", "correo" });
+		xml.createXML ("mi dato", new object[] { "Juan & Ana", string.Empty }, new object[] { "nombre", "correo" });
 		Assert.Equal ("a|1|", xml.GetData ("uno"));
-		Assert.Equal ("Juan|no|", xml.GetData ("mi dato"));
 		Assert.Equal ("no", xml.GetData ("mi dato", "correo"));
+		// Both readers closed their file: it opens unshared.
+		new FileStream (xml.xmlPath + "/uno.xml", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose ();
+		new FileStream (xml.xmlPath + "/mi dato.xml", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose ();
+		Assert.Equal ("Juan & Ana|no|", xml.GetData ("mi dato"));
 		Assert.Equal (new[] { "", "mi dato", "uno" }, xml.checkIfXMLExists ().OrderBy (n => n));
 		xml.deleteXML ("uno");
 		Assert.Equal (new[] { "mi dato", "" }, xml.checkIfXMLExists ());

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -18,12 +17,9 @@ public class NewsTests {
 			Play.Run (db.InsertQuery (new object[] { null, row [0], row [1], "corto " + row [0], "noticias/fotos/foto.png", row [2], "2026-01-01 10:00:00", null }));
 	}
 
-	/// <summary>Opens the news list a moment after start, once the rows are read; returns the list.</summary>
+	/// <summary>Opens the news list right at start, before the rows are read; returns the list.</summary>
 	static Transform OpenFeed (int items) {
 		Play.Open (0);
-		NoticiasManager manager = Play.Get<NoticiasManager> ("NoticiasManager");
-		FieldInfo noticias = typeof (NoticiasManager).GetField ("noticias", BindingFlags.NonPublic | BindingFlags.Instance);
-		Play.Until (() => noticias.GetValue (manager) != null);
 		Play.Click ("Boton1");
 		Transform lista = GameObject.Find ("ListaNoticias").transform;
 		Play.Until (() => lista.childCount == items);

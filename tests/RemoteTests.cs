@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -62,7 +63,10 @@ public class RemoteTests {
 	[Fact]
 	public void AddressOfTheNearestPlace () {
 		DBConnection db = Play.Noticias ();
-		Play.Run (db.GetAddress (20.6f, -103.3f));
-		Assert.Equal ("Av. Hidalgo 400, Centro, Guadalajara, Jalisco", db.queryResult);
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo ("es-ES");
+		Play.Run (db.GetAddress (25.7f, -100.3f));
+		CultureInfo.CurrentCulture = culture;
+		Assert.Equal ("Av. Constitucion 1000, Centro, Monterrey, Nuevo Leon", db.queryResult);
 	}
 }

@@ -11,9 +11,16 @@ namespace UnityEngine {
 	public class Object {
 
 		public virtual string name { get; set; }
+		bool destroyed;
 
+		/// <summary>False for null and, as in Unity, for a destroyed object.</summary>
 		public static implicit operator bool (Object o) {
-			return (object)o != null;
+			return (object)o != null && !o.destroyed;
+		}
+
+		public static void Destroy (Object obj) {
+			if ((object)obj != null)
+				obj.destroyed = true;
 		}
 
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) {
