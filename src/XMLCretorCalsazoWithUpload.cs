@@ -286,7 +286,6 @@ public class XMLCreator {
 				
 				url = "file://" + url;
 			}
-			nombre=nombre;
 
 			WWW hs_get = new WWW(url);
 			yield return hs_get;
