@@ -357,8 +357,6 @@ public class DBConnection {
 		
 		queryResult = string.Empty;
 
-		WWWForm form = new WWWForm ();
-
 		Debug.Log ("[URL GETADDRESS] = " + getAddressURL + "?&latitude=" + lat.ToString (CultureInfo.InvariantCulture) + "&longitude=" + lon.ToString (CultureInfo.InvariantCulture));
 		WWW w = new WWW (getAddressURL + "?&latitude=" + lat.ToString (CultureInfo.InvariantCulture) + "&longitude=" + lon.ToString (CultureInfo.InvariantCulture));
 		yield return w;
