@@ -41,7 +41,7 @@ public class screenshot_calsazo : MonoBehaviour {
 
 		Xpos = Screen.width/2 - HeaderWidth/2;
 		// Ypos is computed from the width like Xpos and is not used for drawing.
-		Ypos = Screen.width/2 - HeaderWidth/2;;
+		Ypos = Screen.width/2 - HeaderWidth/2;
 		nCloseSize = HeaderHeight;
 	    nIconSize = (int)(Screen.width * 0.12f);
 		
